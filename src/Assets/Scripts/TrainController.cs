@@ -7,6 +7,7 @@ public class TrainController : MonoBehaviour {
     // Use this for initialization
     void Start () {
         transform = GetComponent<Transform>();
+        timeToRoll = false;
 		
 	}
 	
