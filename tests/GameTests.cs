@@ -163,6 +163,7 @@ public class GameTests
         Play();
         Game.Run("60");
         Assert.Equal(12, Position("Train").x);
+        Assert.Single(Engine.objects, o => o.name == "Music");
     }
 
     [Fact]

@@ -8,9 +8,12 @@ namespace UnityEngine
     {
         public string name;
 
-        public static implicit operator bool(Object o) => o != null;
+        // A GameObject that was destroyed or unloaded counts as null, as in Unity.
+        public static implicit operator bool(Object o) => o != null && (o is not GameObject g || Engine.objects.Contains(g));
 
         public static void DontDestroyOnLoad(Object target) => ((GameObject)target).kept = true;
+
+        public static void Destroy(Object obj) => Engine.objects.Remove((GameObject)obj);
 
         public override string ToString() => name;
     }

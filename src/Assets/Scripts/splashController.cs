@@ -2,10 +2,14 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 public class splashController : MonoBehaviour {
     public GameObject portaAudio;
+    static GameObject audioGuardado;
     // Use this for initialization
     void Awake()
     {
-        DontDestroyOnLoad(portaAudio);
+        if (audioGuardado)
+            Destroy(portaAudio);
+        else
+            DontDestroyOnLoad(audioGuardado = portaAudio);
     }
 	
 	// Update is called once per frame
